@@ -2,6 +2,7 @@
 // the Unity scene file would hold, runs the player loop, turns typed commands into joypad input and
 // shows the HUD and, on request, the scene as text.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -10,10 +11,21 @@ using UnityStandardAssets.Vehicles.Car;
 
 public static class Scene
 {
+    static readonly List<GameObject> roots = new List<GameObject>();
+
+    /// <summary>
+    /// An object at its local position; a root is built inactive, so that its scripts wake only
+    /// when the scene is loaded, with their fields set.
+    /// </summary>
     static GameObject Make(string name, float x, float y, float z, Transform parent = null, string tag = "Untagged")
     {
         var obj = new GameObject(name) { tag = tag };
         obj.transform.SetParent(parent);
+        if (parent == null)
+        {
+            obj.SetActive(false);
+            roots.Add(obj);
+        }
         obj.transform.localPosition = new Vector3(x, y, z);
         return obj;
     }
@@ -82,13 +94,14 @@ public static class Scene
     }
 
     /// <summary>
-    /// Empties the scene and builds it anew: the player starts at the origin facing north (+z);
+    /// Empties the scene and builds and loads it anew: the player starts at the origin facing north (+z);
     /// coins and keys lie ahead, cars to the east, the race and the creature to the west, the
     /// zones behind. Returns the HUD.
     /// </summary>
     public static JoyInterfaces Build()
     {
         PlayerLoop.Clear();
+        roots.Clear();
         UnityEngine.Random.InitState(1);
 
         var hud = Make("HUD", 0, 0, 0).AddComponent<JoyInterfaces>();
@@ -180,6 +193,10 @@ public static class Scene
         owl.pointDrop = Make("pointDrop", 0, -1, 0, owlObj.transform);
         owl.hamsterPrefab = hamsterObj;
         ActionZone("OwlZone", -16, -6, ButtonActionController.tipObj.Owl, owlObj);
+
+        // The scene loads: each object's scripts run Awake, then OnEnable.
+        foreach (GameObject root in roots)
+            root.SetActive(true);
         return hud;
     }
 }

@@ -80,10 +80,15 @@ namespace UnityEngine
                 PlayerLoop.Activate(this, live);
         }
 
+        /// <summary>
+        /// A script added to an active object in the scene runs its Awake, then OnEnable.
+        /// </summary>
         public T AddComponent<T>() where T : Component, new()
         {
             T component = new T { gameObject = this };
             components.Add(component);
+            if (component is MonoBehaviour script && live)
+                script.Enable();
             return component;
         }
 

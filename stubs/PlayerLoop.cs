@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's player loop: it wakes the scene, then runs one step of 0.02 s at a
-// call, calling the scripts' messages in Unity's order.
+// Stand-in for the Unity engine's player loop: it runs one step of 0.02 s at a call, calling the
+// scripts' messages in Unity's order.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.InputSystem;
@@ -70,14 +70,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One step: the scene's new scripts wake (Awake, OnEnable), Start of new scripts,
-        /// FixedUpdate, physics (rigidbodies, then triggers), Update, animators, then pending destroys.
+        /// One step: Start of new scripts, FixedUpdate, physics (rigidbodies, then triggers), Update,
+        /// animators, then pending destroys.
         /// </summary>
         public static void Step()
         {
-            foreach (MonoBehaviour script in Live<MonoBehaviour>())
-                if (script.gameObject.live)
-                    script.Enable();
             Send("Start");
             Send("FixedUpdate");
             foreach (Rigidbody body in Live<Rigidbody>())
