@@ -57,12 +57,11 @@ public static class Scene
     static T Zone<T>(string name, float x, float z) where T : MonoBehaviour, new() =>
         Box(Make(name, x, 0, z), 2, 3, 2).AddComponent<T>();
 
-    static ButtonActionController ActionZone(string name, float x, float z, ButtonActionController.tipObj type, GameObject target)
+    static void ActionZone(string name, float x, float z, ButtonActionController.tipObj type, GameObject target)
     {
         var zone = Zone<ButtonActionController>(name, x, z);
         zone.tipObjToControl = type;
         zone.objToControl = target;
-        return zone;
     }
 
     /// <summary>
