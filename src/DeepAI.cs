@@ -24,10 +24,10 @@ public class DeepAI : MonoBehaviour
         else if(other.gameObject.transform.parent != null && other.gameObject.transform.parent.gameObject.tag == "GreenCar")
         {
            // A green car touching the creature is sent back to its start position.
-           CarGameController aa = other.gameObject.transform.parent.gameObject.GetComponent<CarGameController>();
-            if (aa != null)
+           CarGameController car = other.gameObject.transform.parent.gameObject.GetComponent<CarGameController>();
+            if (car != null)
             {
-                aa.returnToStart();
+                car.returnToStart();
             }//if            
         }
     }

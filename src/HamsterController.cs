@@ -64,7 +64,7 @@ public class HamsterController : MonoBehaviour
         OwlController.instance.OnEnable();
         Destroy(this.gameObject);
         return;
-    }//void ReturnOwlRun
+    }//void ReturnToOwlRun
 
     private void InCar_performed(InputAction.CallbackContext obj)
     {
@@ -74,10 +74,10 @@ public class HamsterController : MonoBehaviour
     void FixedUpdate()
     {
         Vector2 move = joypad.Player.Move.ReadValue<Vector2>();
-        bool isChodte = false;
+        bool isWalking = false;
         if (move.y != 0)
         {
-            isChodte = true;
+            isWalking = true;
             // MoveTowards with a negative step moves away from the point, so pulling back on the
             // stick walks backwards.
             transform.position = Vector3.MoveTowards(transform.position, pointMoveTo.transform.position, move.y * speed * Time.fixedDeltaTime);
@@ -97,7 +97,7 @@ public class HamsterController : MonoBehaviour
             else
                 m_NextStep -= Time.fixedDeltaTime;
         }
-        animator.SetBool("run", isChodte);
+        animator.SetBool("run", isWalking);
         // Rotation is per physics step, not scaled by time, so turn rate depends on the fixed step
         // length.
         transform.Rotate(0,  move.x * speedRotate, 0);

@@ -188,10 +188,10 @@ public class PlayerController : MonoBehaviour
                 this.transform.position = targetCar.outPos.transform.position;
                 // Only the x and z quaternion components are cleared, so the car's tilt does not
                 // stay on the player; the result is not renormalized.
-                Quaternion chR = this.transform.rotation;
-                chR.x = 0;
-                chR.z = 0;
-                this.transform.rotation = chR;
+                Quaternion rotation = this.transform.rotation;
+                rotation.x = 0;
+                rotation.z = 0;
+                this.transform.rotation = rotation;
                 this.gameObject.GetComponent<BoxCollider>().enabled = true;
                 this.gameObject.GetComponent<Rigidbody>().useGravity = true;
                 JoyInterfaces.instance.btnFire.SetActive(true);
@@ -261,7 +261,7 @@ public class PlayerController : MonoBehaviour
 
         Vector2 moveDir = joypad.Player.Move.ReadValue<Vector2>();
         Vector3 posTo = Vector3.zero;
-        int animationM= animator.GetInteger("StateAnim");
+        int stateAnim= animator.GetInteger("StateAnim");
 
         // A jump with no forward input goes straight up; setting moveDir.y to 1 gives MoveTowards
         // a step toward the vertical point.
@@ -272,7 +272,7 @@ public class PlayerController : MonoBehaviour
             moveDir.y = 1;
             if (jumpTime <= 0)
             {
-                animationM = 0;
+                stateAnim = 0;
                 audioSource.clip = m_LandSound;
                 audioSource.Play();
                 // Delays the next footstep by half a second after landing.
@@ -286,7 +286,7 @@ public class PlayerController : MonoBehaviour
             jumpTime -= Time.fixedDeltaTime;
             if (jumpTime <= 0)
             {
-                animationM = 0;
+                stateAnim = 0;
                 audioSource.clip = m_LandSound;
                 audioSource.Play();
                 this.m_NextStep = 0.5f;
@@ -295,9 +295,9 @@ public class PlayerController : MonoBehaviour
         else if (moveDir.y != 0)
         {
             posTo = pointMoveTo.transform.position;
-            if (animationM == 0)
+            if (stateAnim == 0)
             {
-                animationM = 1;
+                stateAnim = 1;
             }
 
             if(m_NextStep<= 0)
@@ -318,15 +318,15 @@ public class PlayerController : MonoBehaviour
                 m_NextStep -= Time.fixedDeltaTime;
             }
         }
-        else if (moveDir.y == 0 && animationM == 1)
+        else if (moveDir.y == 0 && stateAnim == 1)
         {
-            animationM = 0;
+            stateAnim = 0;
         }
 
         // With no input and no jump, posTo stays at the origin but the step is zero, so the player
         // does not move.
         transform.position = Vector3.MoveTowards(transform.position, posTo, moveDir.y * speed * Time.fixedDeltaTime);
-        animator.SetInteger("StateAnim", animationM);
+        animator.SetInteger("StateAnim", stateAnim);
         transform.Rotate(0f, moveDir.x * speedRotate, 0f);
 
     }
@@ -345,12 +345,12 @@ public class PlayerController : MonoBehaviour
         else if (carCtrl.CurrentSpeed < 5f)//красивая остановка нажимаем на ноль скорость не нулится, тормозим в движении когда
         {
             carCtrl.Move(moveDir.x, 0, 0, 0);
-            Rigidbody rbW = carCtrl.gameObject.GetComponent<Rigidbody>();
-            rbW.velocity = Vector3.zero;
-            rbW.angularDrag = 0f;
-            rbW.angularVelocity = Vector3.zero;
-            rbW.ResetCenterOfMass();
-            rbW.ResetInertiaTensor();
+            Rigidbody rb = carCtrl.gameObject.GetComponent<Rigidbody>();
+            rb.velocity = Vector3.zero;
+            rb.angularDrag = 0f;
+            rb.angularVelocity = Vector3.zero;
+            rb.ResetCenterOfMass();
+            rb.ResetInertiaTensor();
 
             
         }
