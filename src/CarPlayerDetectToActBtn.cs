@@ -14,16 +14,15 @@ public class CarPlayerDetectToActBtn : MonoBehaviour
         if (PlayerController.instance == null) return;
         if (other.gameObject == PlayerController.instance.gameObject)
         {
-            CarGameController myCar = car.gameObject.GetComponent<CarGameController>();
             // A taxi needs at least countCoin coins; with 3 coins and countCoin 5 the player is
             // refused and no button appears.
-            if (myCar.typeCar == CarGameController.TypeCar.taxi && JoyInterfaces.instance.coins < myCar.countCoin)
+            if (car.typeCar == CarGameController.TypeCar.taxi && JoyInterfaces.instance.coins < car.countCoin)
             {
-                JoyInterfaces.instance.infoP("У вас недостаточно монет, что бы сесть в эту машину.\n\nНеобходимо: " + myCar.countCoin + " монет",5);
+                JoyInterfaces.instance.infoP("У вас недостаточно монет, что бы сесть в эту машину.\n\nНеобходимо: " + car.countCoin + " монет",5);
                 return;
             }
 
-            if (myCar.typeCar == CarGameController.TypeCar.policy && !JoyInterfaces.instance.isKeyCar)
+            if (car.typeCar == CarGameController.TypeCar.policy && !JoyInterfaces.instance.isKeyCar)
             {
                 JoyInterfaces.instance.infoP("Закрыто, необходимо найти ключи",5);
                 return;

@@ -63,7 +63,6 @@ public class HamsterController : MonoBehaviour
         OnDisable();
         OwlController.instance.OnEnable();
         Destroy(this.gameObject);
-        return;
     }//void ReturnToOwlRun
 
     private void InCar_performed(InputAction.CallbackContext obj)

@@ -70,8 +70,7 @@ public class RaceFinishGate : MonoBehaviour
         // Num is this gate's index in the shared list; it is valid only while entries are never
         // removed.
         Num = mapGatesItems.Count;
-        mapGatesItem newGates = new mapGatesItem(this, carF);
-        mapGatesItems.Add(newGates);
+        mapGatesItems.Add(new mapGatesItem(this, carF));
     }
 
     /// <summary>
