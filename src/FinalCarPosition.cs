@@ -21,6 +21,11 @@ public class FinalCarPosition : MonoBehaviour
         EndGameDoor.SetBool("open", false);
     }
 
+    private void OnDestroy()
+    {
+        FinalsCar.Remove(this);
+    }
+
     private void OnTriggerEnter(Collider other)
     {
         // Uses the parent lookup because the car's colliders may sit on child objects.

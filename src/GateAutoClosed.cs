@@ -14,6 +14,11 @@ public class GateAutoClosed : MonoBehaviour
         Gates.Add(this);
     }
 
+    private void OnDestroy()
+    {
+        Gates.Remove(this);
+    }
+
     private void OnTriggerEnter(Collider other)
     {
         // Any car entering closes the gate behind it.

@@ -35,14 +35,14 @@ public class RaceFinishGate : MonoBehaviour
 
     }
     /// <summary>
-    /// Static, so it outlives scene reloads; entries from a previous load stay in the list.
+    /// Static, so it outlives scene reloads; each gate removes its entry when it is destroyed.
     /// </summary>
     public static List<mapGatesItem> mapGatesItems = new List<mapGatesItem>();
 
     [Tooltip("Объект машины, которая должна проехать, что бы сработало событие")]
     public CarGameController carF;
 
-    int Num;
+    mapGatesItem entry;
 
     /// <summary>
     /// Returns true for an empty list.
@@ -67,10 +67,13 @@ public class RaceFinishGate : MonoBehaviour
 
     private void Start()
     {
-        // Num is this gate's index in the shared list; it is valid only while entries are never
-        // removed.
-        Num = mapGatesItems.Count;
-        mapGatesItems.Add(new mapGatesItem(this, carF));
+        entry = new mapGatesItem(this, carF);
+        mapGatesItems.Add(entry);
+    }
+
+    private void OnDestroy()
+    {
+        mapGatesItems.Remove(entry);
     }
 
     /// <summary>
@@ -80,7 +83,7 @@ public class RaceFinishGate : MonoBehaviour
     {
         if (other.GetComponentInParent<CarGameController>() == carF)
         {
-            mapGatesItems[Num].crossLine();
+            entry.crossLine();
         }
     }
 }

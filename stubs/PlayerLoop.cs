@@ -23,10 +23,13 @@ namespace UnityEngine
         public static GameObject Prefab(string name) => new GameObject(name) { isPrefab = true };
 
         /// <summary>
-        /// Empties the scene and the joypad and sets the clock back to 0.
+        /// Unloads the scene, as Unity does before it loads the next: every object is destroyed,
+        /// then the joypad is emptied and the clock set back to 0.
         /// </summary>
         public static void Clear()
         {
+            foreach (GameObject obj in objects.Where(o => o.transform.parent == null).ToList())
+                Destroy(obj);
             objects.Clear();
             pendingDestroy.Clear();
             contacts.Clear();
@@ -127,6 +130,8 @@ namespace UnityEngine
                 Activate(obj, false);
             foreach (Transform child in obj.transform)
                 Destroy(child.gameObject);
+            foreach (MonoBehaviour script in obj.components.OfType<MonoBehaviour>().Where(s => s.awoken))
+                script.Send("OnDestroy");
             obj.destroyed = true;
             obj.transform.SetParent(null);
             objects.Remove(obj);

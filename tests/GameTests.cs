@@ -17,10 +17,6 @@ public class GameTests
 
     public GameTests()
     {
-        // These lists outlive a scene by design.
-        FinalCarPosition.FinalsCar.Clear();
-        GateAutoClosed.Gates.Clear();
-        RaceFinishGate.mapGatesItems.Clear();
         hud = Scene.Build();
         player = Find("Player");
         PlayerLoop.Step();
@@ -198,6 +194,9 @@ public class GameTests
     [Fact]
     public void Job9_RaceCarFinishesAndTheRaceResets()
     {
+        // The scene is loaded again: the gates and cars of the first load go with it.
+        Scene.Build();
+        PlayerLoop.Step();
         Place("Player", -4, 0);
         Press("buttonNorth");
         Assert.False(RaceFinishGate.isAllGatesAction());
@@ -241,6 +240,9 @@ public class GameTests
     [Fact]
     public void Job12_EndDoorOpensWhenEveryCarIsOnItsSpot()
     {
+        // The scene is loaded again: the spots of the first load go with it.
+        Scene.Build();
+        PlayerLoop.Step();
         Place("CityCar", 6, 30);
         Place("Taxi", 12, 30);
         Place("PoliceCar", 18, 10);
