@@ -26,6 +26,11 @@ public class CarGameController : MonoBehaviour
         // Created in Awake because OnEnable runs before Start and already uses the joypad.
         joypad = new JoypadController();
     }
+
+    private void OnDestroy()
+    {
+        joypad.Dispose();
+    }
     public void OnEnable()
     {
         if (typeCar == TypeCar.mini){

@@ -23,6 +23,11 @@ public class HamsterController : MonoBehaviour
         joypad = new JoypadController();
     }
 
+    private void OnDestroy()
+    {
+        joypad.Dispose();
+    }
+
     // Жизненый цикл компонента
     public void OnEnable()
     {

@@ -31,6 +31,15 @@ public class JoypadController
             InCar.Disable();
             Actions.Disable();
         }
+
+        public void Dispose()
+        {
+            Move.Dispose();
+            Fire.Dispose();
+            Jump.Dispose();
+            InCar.Dispose();
+            Actions.Dispose();
+        }
     }
 
     public PlayerActions Player { get; } = new PlayerActions();
@@ -43,5 +52,13 @@ public class JoypadController
     public void Disable()
     {
         Player.Disable();
+    }
+
+    /// <summary>
+    /// Releases the actions, with the handlers subscribed to them, when the owner is destroyed.
+    /// </summary>
+    public void Dispose()
+    {
+        Player.Dispose();
     }
 }

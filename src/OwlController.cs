@@ -33,6 +33,11 @@ public class OwlController : MonoBehaviour
         joypad = new JoypadController();
     }
 
+    private void OnDestroy()
+    {
+        joypad.Dispose();
+    }
+
     public void OnEnable()
     {
         joypad.Enable();

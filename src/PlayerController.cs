@@ -68,6 +68,11 @@ public class PlayerController : MonoBehaviour
         joypad = new JoypadController();
     }
 
+    private void OnDestroy()
+    {
+        joypad.Dispose();
+    }
+
     /// <summary>
     /// Also called directly when control returns from another object, so it must be safe to call
     /// while already enabled.

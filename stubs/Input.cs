@@ -24,6 +24,15 @@ namespace UnityEngine.InputSystem
         public void Disable() => enabled = false;
 
         /// <summary>
+        /// Takes the action out of the input system; it is not performed again.
+        /// </summary>
+        public void Dispose()
+        {
+            enabled = false;
+            Joypad.actions.Remove(this);
+        }
+
+        /// <summary>
         /// The value of the bound control while the action is enabled, else the default.
         /// </summary>
         public TValue ReadValue<TValue>() where TValue : struct =>
