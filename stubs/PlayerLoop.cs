@@ -30,9 +30,7 @@ namespace UnityEngine
         {
             foreach (GameObject obj in objects.Where(o => o.transform.parent == null).ToList())
                 Destroy(obj);
-            objects.Clear();
             pendingDestroy.Clear();
-            contacts.Clear();
             Joypad.Clear();
             Time.time = 0;
         }
